@@ -123,12 +123,13 @@ public static class Scenes {
 		return chase;
 	}
 
-	/// <summary>What a player would see: the shown objects, the cash and weapon, and in the street the life, blood, siren and police.</summary>
+	/// <summary>What a player would see: the shown objects, the cash, weapon, video, music and animation, and in the street the life, blood, siren and police.</summary>
 	public static void Show()
 	{
 		Console.WriteLine("shown: " + string.Join(" ", Object.FindObjectsOfType<Transform>().Select(t => t.gameObject.name)));
 		foreach (UILabel cash in Object.FindObjectsOfType<UILabel>())
-			Console.WriteLine($"cash: {cash.text}  weapon: {PlayerPrefs.GetInt("weaponno")}");
+			Console.WriteLine($"cash: {cash.text}  weapon: {PlayerPrefs.GetInt("weaponno")}  video: {PlayerPrefs.GetFloat("Video" + PlayerPrefs.GetInt("weaponno"))}"
+				+ $"  music: {GameObject.Find("music").GetComponent<AudioSource>().enabled}  animating: {string.Join(" ", Object.FindObjectsOfType<Animator>().Where(a => a.enabled).Select(a => a.gameObject.name))}");
 		foreach (PlayerBehaviour player in Object.FindObjectsOfType<PlayerBehaviour>()) {
 			bool siren = Object.FindObjectsOfType<AudioSource>().Any(a => a.clip != null && a.isPlaying);
 			Console.WriteLine($"life: {player.life}  animation: {player.GetComponent<Animator>().state}  blood: {GameObject.Find("bloodparticle").GetComponent<ParticleSystem>().particleCount}  siren: {siren}");

@@ -181,7 +181,8 @@ public class mainmenuscript : MonoBehaviour {
 		for (int a = 0; a < weaponslist.Length; a++) {
 			weaponslist[a].SetActive (false);
 		}
-		// The shop always reopens on weapon 0, while "weaponno" keeps its stored value.
+		// The shop always reopens on weapon 0, and selects it.
+		PlayerPrefs.SetInt ("weaponno", 0);
 		weaponslist [0].SetActive (true);
 		if(PlayerPrefs.GetInt (weaponslist [0].GetComponentInChildren<WeaponBase> ().weapon)==1)
 		{

@@ -23,6 +23,7 @@ public class policeinstscript : MonoBehaviour {
 		// keeps each band from spawning again every frame.
 		if(PlayerPrefs.GetFloat("crimerate")>0.2f&& PlayerPrefs.GetFloat("crimerate")<0.35f && policount!=1){
 			policount=1;
+			this.gameObject.GetComponent<AudioSource> ().enabled = true;
 			this.gameObject.GetComponent<AudioSource>().clip=siren;
 			this.gameObject.GetComponent<AudioSource>().Play();
 			Invoke("audiooff",1.5f);
@@ -71,8 +72,8 @@ public class policeinstscript : MonoBehaviour {
 		policeinstnow = false;
 	}
 	/// <summary>
-	/// Each siren plays for 1.5 seconds, then the source is disabled; the higher bands enable it
-	/// again before playing.
+	/// Each siren plays for 1.5 seconds, then the source is disabled; every band enables it again
+	/// before playing.
 	/// </summary>
 	public void audiooff(){
 		this.gameObject.GetComponent<AudioSource>().enabled=false;

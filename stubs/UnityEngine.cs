@@ -223,8 +223,9 @@ namespace UnityEngine {
 		static DateTime stamp;
 		static Dictionary<string, string> Keys {
 			get {
-				if (keys == null || stamp != File.GetLastWriteTimeUtc(path)) {
-					stamp = File.GetLastWriteTimeUtc(path);
+				DateTime written = File.GetLastWriteTimeUtc(path);
+				if (keys == null || stamp != written) {
+					stamp = written;
 					keys = File.Exists(path) ? File.ReadLines(path).Select(l => l.Split('=', 2)).Where(p => p.Length == 2).ToDictionary(p => p[0], p => p[1]) : new();
 				}
 				return keys;

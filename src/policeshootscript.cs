@@ -32,8 +32,8 @@ public class policeshootscript : MonoBehaviour {
 		}
 		// Fires only while the player lives and the game is not paused; within 15 units each shot
 		// takes 3 life and emits one blood particle.
-		if (pl.transform.GetComponent<PlayerBehaviour> ().life > 0f && GameUI.gameuis.pausing==0) {
-			if (Vector3.Distance (pl.transform.position, this.gameObject.transform.position) < 15f) {
+		if (pl.transform.GetComponent<PlayerBehaviour> ().life > 0f) {
+			if (GameUI.gameuis.pausing==0 && Vector3.Distance (pl.transform.position, this.gameObject.transform.position) < 15f) {
 				this.gameObject.GetComponent<Animator>().Play("shoot");
 				shotaudi.Play ();
 				pl.transform.GetComponent<PlayerBehaviour>().life-=3;

@@ -108,6 +108,7 @@ public class polisechasescript : MonoBehaviour {
 
 	public void destrothis()
 	{
+		destroywheels();
 		Destroy(this.gameObject);
 	}
 

@@ -71,6 +71,10 @@ public class StreetTests {
 		Assert.Equal(2, blood.particleCount);
 		Assert.True(officer.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("shoot") && officer.shotaudi.isPlaying);
 		Assert.Equal(0, Vector3.Distance(officer.transform.position + officer.transform.forward * Vector3.Distance(officer.transform.position, player.transform.position), player.transform.position), 3);
+		GameUI.gameuis.pausing = 1;
+		Scenes.Wait(2);
+		Assert.Equal(0, PlayerPrefs.GetInt("dead"));
+		GameUI.gameuis.pausing = 0;
 		player.transform.position = new Vector3(0, 0, -30);
 		Scenes.Wait(1);
 		Assert.Equal(life - 6, player.GetComponent<PlayerBehaviour>().life);
@@ -132,5 +136,6 @@ public class StreetTests {
 		Assert.All(bike.wheels, w => Assert.Null(w.transform.parent));
 		Scenes.Wait(1);
 		Assert.Null(GameObject.Find("bike"));
+		Assert.All(bike.wheels, w => Assert.False(w.activeInHierarchy));
 	}
 }

@@ -66,6 +66,7 @@ public class mainmenuscript : MonoBehaviour {
 	}
 
 	public void BackDiscount(){
+		CancelInvoke ("startanim");
 		Start ();
 	}
 
@@ -302,8 +303,10 @@ public class mainmenuscript : MonoBehaviour {
 		int ik=Random.Range(0,2);
 		if (ik == 0) {
 			one.SetActive (true);
+			two.SetActive (false);
 		} else {
 			two.SetActive (true);
+			one.SetActive (false);
 		}
 	}
 	public void fblike(){

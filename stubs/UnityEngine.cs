@@ -107,6 +107,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		public void Invoke(string method, float time) { Application.pending.Add((this, method, Time.time + time)); }
+		public void CancelInvoke(string method) { Application.pending.RemoveAll(p => p.b == this && p.method == method); }
 	}
 
 	public static class Time {

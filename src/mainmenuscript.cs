@@ -19,7 +19,7 @@ public class mainmenuscript : MonoBehaviour {
 	public UILabel totalcash;
 	public GameObject[] weaponslist;
 	public int[] weaponsamt;
-	int iop;
+	int animno;
 	void Start()
 	{
 		// GetInt returns 0 for a missing key, so this runs once per install and seeds 100 cash.
@@ -79,10 +79,10 @@ public class mainmenuscript : MonoBehaviour {
 		for (int a = 0; a < animarray.Length; a++) {
 			animarray [a].enabled= false;
 		}
-		animarray [iop].enabled = true;
-		iop += 1;
-		if (iop >= animarray.Length) {
-			iop = 0;
+		animarray [animno].enabled = true;
+		animno += 1;
+		if (animno >= animarray.Length) {
+			animno = 0;
 		}
 		Invoke ("startanim",1.5f);
 	}
@@ -298,10 +298,10 @@ public class mainmenuscript : MonoBehaviour {
 	{
 		ratings.SetActive (true);
 		PlayerPrefs.SetInt ("asim",0);
-		// Range with int bounds excludes the upper bound, so ik is 0 or 1 and one of the two
+		// Range with int bounds excludes the upper bound, so variant is 0 or 1 and one of the two
 		// variants shows.
-		int ik=Random.Range(0,2);
-		if (ik == 0) {
+		int variant=Random.Range(0,2);
+		if (variant == 0) {
 			one.SetActive (true);
 			two.SetActive (false);
 		} else {

@@ -9,7 +9,7 @@ public class polisechasescript : MonoBehaviour {
 	public GameObject[] wheels;
 	public GameObject fire;
 	public bool destroyed,rotate;
-	int ik, nofollow,ink;
+	int blasted, nofollow,gotout;
 	// Use this for initialization
 	void Start () {
 	
@@ -26,7 +26,7 @@ public class polisechasescript : MonoBehaviour {
 			}
 		}
 		// Chase speed depends on distance: 15 units/s from 20 units away, 5 from 10 to 20, and
-		// from 5 to 10 the officer gets out once, guarded by ink.
+		// from 5 to 10 the officer gets out once, guarded by gotout.
 		if(this.transform.tag=="policeai" && nofollow==0){
 			this.transform.LookAt(player.transform);
 			if(Vector3.Distance(this.transform.position,player.transform.position)>=20f)
@@ -39,9 +39,9 @@ public class polisechasescript : MonoBehaviour {
 				this.transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(player.transform.position- this.transform.position), (0.1f)*Time.deltaTime);
 				this.transform.position+=this.transform.forward*5f*Time.deltaTime;
 			}	
-			else if(Vector3.Distance(this.transform.position,player.transform.position)>=5f && ink==0)
+			else if(Vector3.Distance(this.transform.position,player.transform.position)>=5f && gotout==0)
 			{
-				ink=1;
+				gotout=1;
 				intoit();
 			}	
 		}
@@ -72,9 +72,9 @@ public class polisechasescript : MonoBehaviour {
 		police.GetComponent<Animator>().Play("GetOutCar");
 	}
 	public void carblast(){
-		// ik makes the blast happen only once per vehicle.
-		if (ik == 0) {
-			ik = 1;
+		// blasted makes the blast happen only once per vehicle.
+		if (blasted == 0) {
+			blasted = 1;
 			fire.SetActive (true);
 			// Wheels are detached and get a collider and a Rigidbody so they fall apart on their
 			// own; nowsetfalse later turns on their gravity.
